@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Xml;
 using System;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Base class for scripted scenes. Subclasses override Start and Update but must call the base

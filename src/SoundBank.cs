@@ -247,7 +247,7 @@ public class SoundBank : MonoBehaviour
 		yield return null;
 	}
 	
-	public void BGMFadeInByTime(string strName, float fDestVol, float fTime, bool bRewind)
+	public void BGMFadeInByTime(string strName, float fDestVol, float fTime, bool bRewind = true)
 	{
 		if(bRewind == true)
 		{
