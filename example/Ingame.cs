@@ -16,12 +16,12 @@ public static partial class Scenes
     static void BuildIngame()
     {
         Make("ProjectMain", null, Vector3.zero, typeof(ProjectMain));
-        BuildIngamePlayer();
 
         foreach (string name in new[] { "emarker", "UI_emarker_2", "UI_emarker_3", "UI_emarker_4", "UI_emarker_5" })
             Make(name, null, Vector3.zero);
 
-        // Enemies on the ring, in the order the sequences meet them.
+        // Enemies on the ring, in the order the sequences meet them. They are built before the player,
+        // so that their Start (where Actor gathers its tweens) comes before the sequences' Start hides them.
         int slot = 0;
         for (int i = 1; i <= 3; i++)
             IngameClaw("claw_lab_combat1_" + i, EnemySlot(slot++), (Claw.ClawType)(i - 1));
@@ -76,6 +76,8 @@ public static partial class Scenes
             GameObject wall = Make("Wall" + i, level, n * 3005f);
             wall.AddComponent<BoxCollider>().size = new Vector3(n.x != 0 ? 10f : 6020f, n.y != 0 ? 10f : 6020f, n.z != 0 ? 10f : 6020f);
         }
+
+        BuildIngamePlayer();
     }
 
     // The player: sequences, camera path animator, voice source and Player on the root, the Rift

@@ -28,6 +28,41 @@ static class Play
         return output.ToString().Substring(from);
     }
 
+    /// <summary>Asserts that each fragment is printed, each after the one before it.</summary>
+    public static void InOrder(string output, params string[] fragments)
+    {
+        int at = 0;
+        foreach (string fragment in fragments)
+        {
+            int found = output.IndexOf(fragment, at, StringComparison.Ordinal);
+            Xunit.Assert.True(found >= 0, "not printed after position " + at + ": " + fragment);
+            at = found + fragment.Length;
+        }
+    }
+
+    /// <summary>Commands that fire each animation event in turn.</summary>
+    public static string Events(params string[] methods)
+    {
+        return string.Concat(methods.Select(m => "event " + m + "\n"));
+    }
+
+    /// <summary>Commands that aim at an enemy and shoot it five times, then wait.</summary>
+    public static string Shoot(string enemy, float after = 2.5f)
+    {
+        return "look " + enemy + "\nwait 0.1\n" + string.Concat(Enumerable.Repeat("press\nwait 0.2\n", 5)) + Wait(after);
+    }
+
+    /// <summary>Commands that wait, aim at a probe and click it.</summary>
+    public static string Click(string probe, float before = 0f)
+    {
+        return Wait(before) + "look " + probe + "\nwait 0.5\npress\nwait 1\n";
+    }
+
+    public static string Wait(float seconds)
+    {
+        return "wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n";
+    }
+
     /// <summary>The printed lines without their time prefix.</summary>
     public static string[] Lines(string output)
     {
