@@ -66,13 +66,14 @@ public class ActorManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Every entry ends up with a zero vector for the effect position, whatever the XML holds.
+	/// Parses the effect position from "x,y,z", as UIManager.StringToVector3 does.
 	/// </summary>
 	Vector3 StringToVecotr3(string Origin)
 	{
 		Vector3 vec3 = new Vector3(0.0f, 0.0f, 0.0f);
 
-
+		string[] strSplit = Origin.Split(',');
+		vec3.x = float.Parse(strSplit[0]); vec3.y = float.Parse(strSplit[1]); vec3.z = float.Parse(strSplit[2]);
 	
 		return vec3;
 	}

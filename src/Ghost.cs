@@ -110,14 +110,12 @@ public class Ghost : Enemy {
         // Enemy
         base.OnRayFireHit(_col);
 
-        // Runs before hitRotate is set below, so the first hit uses the field's default of 0 and
-        // later hits use -5.
+		hitRotate = -5.0f;
         SetHitRotateEffect(_col);
 
         // After Hit
         hitRotateDelay = 0;
 
-		hitRotate = -5.0f;
         // Ragdoll 처리
         if (!isDead && hp <= 0) {
             isDead = true;

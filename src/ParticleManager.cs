@@ -232,6 +232,11 @@ public class ParticleManager : MonoBehaviour {
 		}
 	}
 	
+	void Update()
+	{
+		ghostHitDelay += Time.deltaTime;
+	}
+	
 	public void PlayMechHit(Vector3 _pos)
 	{
 		mechHitDelay = 0.0f;

@@ -262,8 +262,8 @@ public class SoundBank : MonoBehaviour
 	}
 			
 	/// <summary>
-	/// Only stores flags and speed for a per-frame fade; Update is empty, so these values are not
-	/// acted on anywhere in this class.
+	/// Stores flags and speed for a per-frame fade; Update moves the volume toward dest by speed
+	/// per second.
 	/// </summary>
 	public void BGMFadeIn(string _name, float _dest, float _speed, bool _rewind)
 	{
@@ -323,5 +323,22 @@ public class SoundBank : MonoBehaviour
 
 	public void Update()
 	{		
+		foreach(BGMSet bgmset in bgmDic.Values)
+		{
+			if(bgmset.fadeIn == true)
+			{
+				bgmset.vol = Mathf.Min(bgmset.dest, bgmset.vol + Time.deltaTime * bgmset.speed);
+				bgmset.fadeIn = bgmset.vol < bgmset.dest;
+			}
+			else if(bgmset.fadeOut == true)
+			{
+				bgmset.vol = Mathf.Max(bgmset.dest, bgmset.vol - Time.deltaTime * bgmset.speed);
+				bgmset.fadeOut = bgmset.vol > bgmset.dest;
+				// As with the by-time fade, the source stops once the fade-out reaches dest.
+				if(bgmset.fadeOut == false) bgmset.source.Stop();
+			}
+			else continue;
+			bgmset.source.volume = bgmset.vol;
+		}
 	}
 }

@@ -257,8 +257,7 @@ public partial class UIManager : MonoBehaviour
 
 
     /// <summary>
-    /// The dialogue timer is never set back to zero here or in OpenDialogue, so a dialogue opened a
-    /// second time ends after one frame.
+    /// OpenDialogue resets the set first, so a dialogue opened a second time runs its full interval.
     /// </summary>
     private IEnumerator CoRoutineOpenDialogue(DialogueSet currentDialogueSet)
     {
@@ -363,6 +362,9 @@ public partial class UIManager : MonoBehaviour
         // Moves the skip prompt down a tenth of a unit per newline, plus a fixed 0.1 offset; with
         // two newlines the prompt sits at y = -0.3.
         objSkipRoot.transform.localPosition = new Vector3(objSkipRoot.transform.localPosition.x, (-skipYPos / 10) - 0.1f, objSkipRoot.transform.localPosition.z);
+
+        dialogueDic[_id].Reset();
+        dialogueDic[_id].isActive = true;
 
         StartCoroutine(CoRoutineOpenDialogue(dialogueDic[_id]));
     }

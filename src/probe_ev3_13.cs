@@ -20,7 +20,7 @@ public class probe_ev3_13 : Probe
     // 프로브가 갖는 개별적 루틴.
     public override void ExecuteCoroutine()
     {
-        
+        StartCoroutine("CoRoutine_probe_ev3_13");
     }
     IEnumerator CoRoutine_probe_ev3_13()
     {

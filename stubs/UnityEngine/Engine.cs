@@ -90,7 +90,7 @@ namespace UnityEngine
             time += Time.deltaTime;
             List<MonoBehaviour> waiting;
             while ((waiting = behaviours.Where(b => b.awoken && !b.started && Live(b)).ToList()).Count > 0)
-                foreach (MonoBehaviour b in waiting)
+                foreach (MonoBehaviour b in waiting.Where(Live))
                 {
                     b.started = true;
                     b.Call("Start");
