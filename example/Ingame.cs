@@ -134,14 +134,14 @@ public static partial class Scenes
 
     // An enemy: a root wrapper named `name` (the scripts destroy or hide it) holding the model with the
     // enemy class, Actor and Animation.
-    static GameObject IngameEnemy(string name, Vector3 position, System.Type kind)
+    public static GameObject IngameEnemy(string name, Vector3 position, System.Type kind)
     {
         GameObject wrapper = Make(name, null, position);
         return Make("model", wrapper, Vector3.zero, kind, typeof(Actor), typeof(Animation));
     }
 
     // The part that is shot: a unit box, with a Rigidbody where a death pushes it.
-    static void ShotPart(GameObject part, bool rigidbody)
+    public static void ShotPart(GameObject part, bool rigidbody)
     {
         part.AddComponent<BoxCollider>().size = Vector3.one;
         if (rigidbody)

@@ -63,6 +63,17 @@ static class Play
         return "wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\n";
     }
 
+    /// <summary>A field of a game object that no public member shows, as a person would see it on screen.</summary>
+    public static T Field<T>(object owner, string name)
+    {
+        for (Type t = owner.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+            if (f != null) return (T)f.GetValue(owner);
+        }
+        throw new ArgumentException(name);
+    }
+
     /// <summary>The printed lines without their time prefix.</summary>
     public static string[] Lines(string output)
     {
