@@ -69,7 +69,7 @@ class OSOEvent
 			originalAlpha = animRenderers [0].material.color.a;
 			
 			Object.Destroy (objMap);
-			Object.Destroy (objPrefab, 10);
+			Object.Destroy (objPrefab, 16);
 			break;
 			
 		case (int)BreakType_OSO.Dissolve:
