@@ -29,8 +29,8 @@ public class FaultTests
     {
         Play.Run("4_Ingame", "wait 0.1");
         ProbeManager.Instance.StartProbe("probe_ev3_13");
-        string output = Play.Then("wait 3.5");
-        Assert.Contains("play: voice_dialogue_17", output);
+        Play.InOrder(Play.Then("wait 14\n" + Play.Click("probe_ev3_13")), "play: voice_dialogue_17", "play: voice_dialogue_18",
+            "UI_objective_text_07", "sound: probe_movemark_appear", "sound: probe_move_click");
     }
 
     [Fact]
