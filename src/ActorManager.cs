@@ -73,7 +73,9 @@ public class ActorManager : MonoBehaviour
 		Vector3 vec3 = new Vector3(0.0f, 0.0f, 0.0f);
 
 		string[] strSplit = Origin.Split(',');
-		vec3.x = float.Parse(strSplit[0]); vec3.y = float.Parse(strSplit[1]); vec3.z = float.Parse(strSplit[2]);
+		vec3.x = float.Parse(strSplit[0]);
+		vec3.y = float.Parse(strSplit[1]);
+		vec3.z = float.Parse(strSplit[2]);
 	
 		return vec3;
 	}
