@@ -101,7 +101,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Camera : Behaviour { }
@@ -149,8 +148,6 @@ namespace UnityEngine
         {
             return states.Any(s => s.name == animation && s.start <= Engine.time && Engine.time < s.start + s.length);
         }
-
-        public bool isPlaying { get { return states.Any(s => s.start <= Engine.time && Engine.time < s.start + s.length); } }
 
         public AnimationClip GetClip(string animation)
         {

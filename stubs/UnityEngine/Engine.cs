@@ -196,7 +196,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get { return timeScale / 60f; } }
         public static float time { get { return (float)Engine.time; } }
-        public static int frameCount { get { return Engine.frame; } }
     }
 
     public static class Application

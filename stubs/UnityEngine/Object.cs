@@ -44,7 +44,6 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component c) ((Component)pair.Value).CopyFields(c, map);
-            copy.activeSelf = source.activeSelf;
             copy.AwakeActive();
             return original is GameObject ? copy : map[original];
         }
@@ -125,7 +124,6 @@ namespace UnityEngine
         public Component AddComponent(Type type) { return Attach((Component)Activator.CreateInstance(type)); }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
         public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
@@ -199,7 +197,6 @@ namespace UnityEngine
         public Collider collider { get { return gameObject.collider; } }
         public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
@@ -284,10 +281,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in Engine.coroutines.Where(c => c.owner == (object)this && c.methodName == methodName)) c.done = true;
-        }
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in Engine.coroutines.Where(c => c.owner == (object)this)) c.done = true;
         }
     }
 }
