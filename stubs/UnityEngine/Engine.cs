@@ -224,6 +224,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Object> found = new Dictionary<string, Object>();
         static Dictionary<string, Type> componentTypes;
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -231,11 +232,14 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string dir = Path.Combine(Engine.ResourcesPath, Path.GetDirectoryName(path) ?? "");
-            string file = Directory.Exists(dir)
-                ? Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path))
-                : null;
-            Object asset = file == null ? null : LoadFile(file);
+            if (!found.TryGetValue(path, out Object asset))
+            {
+                string dir = Path.Combine(Engine.ResourcesPath, Path.GetDirectoryName(path) ?? "");
+                string file = Directory.Exists(dir)
+                    ? Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path))
+                    : null;
+                found[path] = asset = file == null ? null : LoadFile(file);
+            }
             return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }
 
