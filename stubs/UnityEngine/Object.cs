@@ -248,15 +248,16 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
+        // The most derived declaration wins; the answer is kept, since Update and LateUpdate ask every frame.
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+            if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+                found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
-                if (m != null) return m;
-            }
-            return null;
+            return methods[(type, name)] = found;
         }
 
         internal object Call(string methodName, object value = null)
