@@ -19,6 +19,7 @@ public class ActionTable
         public int nMaxCount;
         public string strEffectName;
         public Vector3 vecPosition;
+        public float fVeffect;
     }
 
     public struct SoundEffectDescription

@@ -29,8 +29,8 @@ public class ActionTableManager {
 
         at.VEffectDesc.nMaxCount = maxVisualEffect;
         at.VEffectDesc.strEffectName = VEffectName;
-        // VeffectFrame is accepted but never stored.
         at.VEffectDesc.vecPosition = effectPosition;
+        at.VEffectDesc.fVeffect = VeffectFrame;
         
         at.SEffectDesc.nMaxCount = maxSoundEffect;
         at.SEffectDesc.strSoundEffecName = SEffectName;

@@ -375,9 +375,8 @@ public class Actor : MonoBehaviour
     /// </summary>
     void EndActionList()
     {
-        // Clears the list it held; when start and loop keys are the same this empties the
-        // registered loop list too.
-        listAction.Clear();
+        // Lets go of the start list without clearing it, so the pattern can be played again.
+        listAction = new List<string>();
 
         if (dic_LoopActionGroup.ContainsKey(strDicLoopKey))
         {
@@ -431,8 +430,7 @@ public class Actor : MonoBehaviour
             strDicLoopKey = patternName[1];
         }
        
-        // An empty start list gets a fresh list so EndActionList clears that instead of the
-        // registered one.
+        // An empty start list gets a fresh list of its own.
         if (dic_ActionGroup[strDicKey].Count != 0)
         {
             listAction = dic_ActionGroup[strDicKey];
@@ -454,6 +452,12 @@ public class Actor : MonoBehaviour
             iLoopActionCount = 0;
         }
 
+        // A pattern played again starts from the top of its start list, with no queued actions
+        // left from the one before.
+        iCurrentListIndex = 0;
+        queueActionList.Clear();
+        queueLoopActionList.Clear();
+
         bPlay = true;
         bLoop = false;
     }
@@ -474,8 +478,8 @@ public class Actor : MonoBehaviour
 
     /// <summary>
     /// j is the split position in strAction: text before it is the model name, text after it the
-    /// clip prefab under strMeshName. Its "app" clip is copied onto this Animation and the object
-    /// is hidden.
+    /// clip prefab under strMeshName. Its "app" clip is copied onto this Animation, the prefab's
+    /// copy is destroyed and the object is hidden.
     /// </summary>
     string SetCommonClip(string strAction, int j)
     {
@@ -495,6 +499,7 @@ public class Actor : MonoBehaviour
         }
 
         mAnimation.AddClip(anim.GetClip("app"), "app");
+        Destroy(go);
 
         HideObject();
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Singleton that keeps the registered actor objects and the shared action table, and passes
@@ -15,16 +16,13 @@ public class ActorManager : MonoBehaviour
 	private static ActorManager m_Instance;
 
 	/// <summary>
-	/// The table is loaded in the constructor, so ReadXML runs whenever Unity creates this
-	/// component, including through Instance.
+	/// The table is loaded in Awake, as Unity allows no resource loading in a component
+	/// constructor; AddComponent in Instance runs Awake at once.
 	/// </summary>
 	public ActorManager()
 	{
 		mATM = new ActionTableManager();
 		listObj = new List<GameObject>();
-
-		// 테이블 첫세팅
-		ReadXML();
 	}
 
     /// <summary>
@@ -56,6 +54,9 @@ public class ActorManager : MonoBehaviour
 	{
 		// Keeps the manager and its loaded table across scene loads.
 		DontDestroyOnLoad(this);
+
+		// 테이블 첫세팅
+		ReadXML();
 	}
 
 	void OnApplicationQuit()
@@ -73,9 +74,9 @@ public class ActorManager : MonoBehaviour
 		Vector3 vec3 = new Vector3(0.0f, 0.0f, 0.0f);
 
 		string[] strSplit = Origin.Split(',');
-		vec3.x = float.Parse(strSplit[0]);
-		vec3.y = float.Parse(strSplit[1]);
-		vec3.z = float.Parse(strSplit[2]);
+		vec3.x = float.Parse(strSplit[0], CultureInfo.InvariantCulture);
+		vec3.y = float.Parse(strSplit[1], CultureInfo.InvariantCulture);
+		vec3.z = float.Parse(strSplit[2], CultureInfo.InvariantCulture);
 	
 		return vec3;
 	}
@@ -114,9 +115,9 @@ public class ActorManager : MonoBehaviour
 						int i = 0;
 						foreach(XmlNode curNode in child)
 						{
-							// An element with no content has no FirstChild and throws here; only a
-							// first child with a null Value becomes an empty string.
-							if(curNode.FirstChild.Value == null) strBuffer[i] = string.Empty;
+							// An element with no content, or a first child with a null Value, becomes
+							// an empty string.
+							if(curNode.FirstChild == null || curNode.FirstChild.Value == null) strBuffer[i] = string.Empty;
 							else
 							{
 								strBuffer[i] = curNode.FirstChild.Value;
@@ -129,8 +130,8 @@ public class ActorManager : MonoBehaviour
 						Vector3 tmpVec3 = StringToVecotr3(strBuffer[8]);
 						// The numeric and bool fields must parse, so an empty field at 2, 4, 5, 6,
 						// 9, 10 or 12 throws FormatException.
-						AddActionTable(strBuffer[0], strBuffer[1], int.Parse(strBuffer[2]), strBuffer[3], bool.Parse(strBuffer[4]), float.Parse(strBuffer[5]), int.Parse(strBuffer[6]),
-						               strBuffer[7], tmpVec3, float.Parse(strBuffer[9]), int.Parse(strBuffer[10]), strBuffer[11], float.Parse(strBuffer[12]));
+						AddActionTable(strBuffer[0], strBuffer[1], int.Parse(strBuffer[2]), strBuffer[3], bool.Parse(strBuffer[4]), float.Parse(strBuffer[5], CultureInfo.InvariantCulture), int.Parse(strBuffer[6]),
+						               strBuffer[7], tmpVec3, float.Parse(strBuffer[9], CultureInfo.InvariantCulture), int.Parse(strBuffer[10]), strBuffer[11], float.Parse(strBuffer[12], CultureInfo.InvariantCulture));
 					}
 				}
 				
@@ -324,14 +325,14 @@ public class ActorManager : MonoBehaviour
     }
 
 	/// <summary>
-	/// Here the Actor must be on the listed object itself, unlike the other overloads that search
-	/// children.
+	/// Like the other overloads, finds the Actor on the listed object or under it, as AddObject
+	/// does.
 	/// </summary>
 	public void Play(string objectName)
 	{
 		// No -1 check: an unregistered name throws on the indexer.
 		int i = SearchObject ( objectName );
-		listObj [i].GetComponent<Actor>().PlayUpdate();
+		listObj [i].GetComponentInChildren<Actor>().PlayUpdate();
 	}
 	public void Play(string objectName,string patternName)
 	{

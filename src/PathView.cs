@@ -18,7 +18,7 @@ public class PathView : MonoBehaviour
 	int sign = 1;
 	static float m_fWaitTime = 0.05f;
 	/// <summary>
-	/// The array has 40 fixed slots, so path length divided by fMeshSize must stay under 40.
+	/// The array has 40 fixed slots, so a longer path gets 40 arrows spread along it.
 	/// </summary>
 	static int m_nMaxMeshCount = 40;
 
@@ -84,8 +84,8 @@ public class PathView : MonoBehaviour
 
 		fPathLength = iTween.PathLength(Point);
 		// Truncated toward zero: a 95-unit path with size 10 gives 9 arrows, and a path shorter
-		// than fMeshSize gives none.
-		int fMeshCount = (int)(fPathLength / fMeshSize);
+		// than fMeshSize gives none; at most m_nMaxMeshCount.
+		int fMeshCount = Mathf.Min((int)(fPathLength / fMeshSize), m_nMaxMeshCount);
 		m_nMeshCount = fMeshCount;
 
 		Vector3 NextPoint = new Vector3(0, 0, 0);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using System.Xml;
+using System.Globalization;
 using System;
 using Debug = UnityEngine.Debug;
 
@@ -153,13 +154,12 @@ public class Sequence : MonoBehaviour
                                     foreach (XmlNode x in labccam)
                                     {
                                         // Every child of an axis node must carry a "time"
-                                        // attribute and a text child, or this throws. float.Parse
-                                        // follows the current culture, so a comma-decimal locale
-                                        // can misread "1.5".
+                                        // attribute and a text child, or this throws. Numbers
+                                        // are read with a dot, whatever the current culture.
                                         string strTime = x.Attributes.GetNamedItem("time").Value;
                                         string strValue = x.FirstChild.Value;
 
-                                        keys_lab_x.Add(new CurveKeySet(float.Parse(strTime), float.Parse(strValue)));
+                                        keys_lab_x.Add(new CurveKeySet(float.Parse(strTime, CultureInfo.InvariantCulture), float.Parse(strValue, CultureInfo.InvariantCulture)));
                                     }
                                 }
                                 else if (labccam.LocalName.Equals("y"))
@@ -169,7 +169,7 @@ public class Sequence : MonoBehaviour
                                         string strTime = y.Attributes.GetNamedItem("time").Value;
                                         string strValue = y.FirstChild.Value;
 
-                                        keys_lab_y.Add(new CurveKeySet(float.Parse(strTime), float.Parse(strValue)));
+                                        keys_lab_y.Add(new CurveKeySet(float.Parse(strTime, CultureInfo.InvariantCulture), float.Parse(strValue, CultureInfo.InvariantCulture)));
                                     }
                                 }
                                 else if (labccam.LocalName.Equals("z"))
@@ -179,7 +179,7 @@ public class Sequence : MonoBehaviour
                                         string strTime = z.Attributes.GetNamedItem("time").Value;
                                         string strValue = z.FirstChild.Value;
 
-                                        keys_lab_z.Add(new CurveKeySet(float.Parse(strTime), float.Parse(strValue)));
+                                        keys_lab_z.Add(new CurveKeySet(float.Parse(strTime, CultureInfo.InvariantCulture), float.Parse(strValue, CultureInfo.InvariantCulture)));
                                     }
                                 }
                             }
@@ -196,7 +196,7 @@ public class Sequence : MonoBehaviour
                                         string strTime = x.Attributes.GetNamedItem("time").Value;
                                         string strValue = x.FirstChild.Value;
 
-                                        keys_corr_x.Add(new CurveKeySet(float.Parse(strTime), float.Parse(strValue)));
+                                        keys_corr_x.Add(new CurveKeySet(float.Parse(strTime, CultureInfo.InvariantCulture), float.Parse(strValue, CultureInfo.InvariantCulture)));
                                     }
                                 }
                                 else if (corrCcam.LocalName.Equals("y"))
@@ -206,7 +206,7 @@ public class Sequence : MonoBehaviour
                                         string strTime = y.Attributes.GetNamedItem("time").Value;
                                         string strValue = y.FirstChild.Value;
 
-                                        keys_corr_y.Add(new CurveKeySet(float.Parse(strTime), float.Parse(strValue)));
+                                        keys_corr_y.Add(new CurveKeySet(float.Parse(strTime, CultureInfo.InvariantCulture), float.Parse(strValue, CultureInfo.InvariantCulture)));
                                     }
                                 }
                                 else if (corrCcam.LocalName.Equals("z"))
@@ -216,7 +216,7 @@ public class Sequence : MonoBehaviour
                                         string strTime = z.Attributes.GetNamedItem("time").Value;
                                         string strValue = z.FirstChild.Value;
 
-                                        keys_corr_z.Add(new CurveKeySet(float.Parse(strTime), float.Parse(strValue)));
+                                        keys_corr_z.Add(new CurveKeySet(float.Parse(strTime, CultureInfo.InvariantCulture), float.Parse(strValue, CultureInfo.InvariantCulture)));
                                     }
                                 }
                             }

@@ -164,7 +164,7 @@ public class Sequence2 : Sequence
                 hellhound_corr_combat4_3.gameObject.SetActive(true);
                 hellhound_corr_combat4_3.isDetecting = true;
                 ActorManager.Instance.Play("hellhound_corr_combat4_3", "pattern01");
-                RevisionHellhound(hellhound_corr_combat4_2);
+                RevisionHellhound(hellhound_corr_combat4_3);
             }
 
             yield return null;

@@ -296,6 +296,9 @@ public class SoundBank : MonoBehaviour
 			yield return null;
 		}
 		
+		// A fade-in that raised dest meanwhile takes the track over: it keeps playing.
+		if(bgmset.dest != 0.0f) yield break;
+		
 		bgmset.vol = bgmset.dest;
 		bgmset.source.volume = bgmset.vol;
 		

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 using UnityEngine;
 
 public partial class UIManager : MonoBehaviour
@@ -133,6 +134,7 @@ public partial class UIManager : MonoBehaviour
         {
             isActive = false;
             isDead = false;
+            isOnceVoicePlay = false;
             timer = 0f;
         }
     }
@@ -202,6 +204,7 @@ public partial class UIManager : MonoBehaviour
         {
             isActive = false;
             isDead = false;
+            isOnceVoicePlay = false;
             timer = 0f;
         }
     }
@@ -439,9 +442,8 @@ public partial class UIManager : MonoBehaviour
         }
 
         animator_VisualMessage.SetBool("Out", true);
-        // The visual object is destroyed on close, so a second open of the same id uses a
-        // destroyed object.
-        Destroy(currentVisualMessageSet.objVisual);
+        // The visual object is hidden on close, so the same id can open again.
+        currentVisualMessageSet.objVisual.SetActive(false);
 
         yield return null;
     }
@@ -453,6 +455,7 @@ public partial class UIManager : MonoBehaviour
 
         tm.text = visualMessageDic[_id].text;
 
+        visualMessageDic[_id].Reset();
         StartCoroutine(CoRoutineOpenVisualMessage(visualMessageDic[_id]));
     }
     
@@ -523,6 +526,7 @@ public partial class UIManager : MonoBehaviour
 
         tm.text = tutoDic[_id].text;
 
+        tutoDic[_id].Reset();
         StartCoroutine(CoRoutineOpenTuto(tutoDic[_id]));
     }
 
@@ -904,12 +908,12 @@ public partial class UIManager : MonoBehaviour
                         {
                             case 0:
                                 // Dialogue fields are id, name, text, interval, skiptime and
-                                // voicetime; the numbers are parsed with the current culture.
-                                AddDialogue(int.Parse(strIn[0]), strIn[1], strIn[2], float.Parse(strIn[3]), float.Parse(strIn[4]), float.Parse(strIn[5]));
+                                // voicetime; the numbers are read with a dot, whatever the culture.
+                                AddDialogue(int.Parse(strIn[0]), strIn[1], strIn[2], float.Parse(strIn[3], CultureInfo.InvariantCulture), float.Parse(strIn[4], CultureInfo.InvariantCulture), float.Parse(strIn[5], CultureInfo.InvariantCulture));
                                 break;
                             case 1:
                                 // Message fields are id, text and interval.
-                                AddMessage(int.Parse(strIn[0]), strIn[1], float.Parse(strIn[2]));
+                                AddMessage(int.Parse(strIn[0]), strIn[1], float.Parse(strIn[2], CultureInfo.InvariantCulture));
                                 break;
                             case 2:
                                 // Visual message fields are id, prefab path, text and offset. The
@@ -924,7 +928,7 @@ public partial class UIManager : MonoBehaviour
                                 break;
                             case 3:
                                 // Tutorial fields are id, text, interval and skiptime.
-                                AddTuto(int.Parse(strIn[0]), strIn[1], float.Parse(strIn[2]), float.Parse(strIn[3]));
+                                AddTuto(int.Parse(strIn[0]), strIn[1], float.Parse(strIn[2], CultureInfo.InvariantCulture), float.Parse(strIn[3], CultureInfo.InvariantCulture));
                                 break;
                         }
                     }
@@ -945,9 +949,9 @@ public partial class UIManager : MonoBehaviour
         // Needs exactly three comma-separated numbers, for example "0,-0.2,0"; fewer throw an
         // index error.
         string[] strSplit = strVec.Split(',');
-        vecIn.x = float.Parse(strSplit[0]);
-        vecIn.y = float.Parse(strSplit[1]);
-        vecIn.z = float.Parse(strSplit[2]);
+        vecIn.x = float.Parse(strSplit[0], CultureInfo.InvariantCulture);
+        vecIn.y = float.Parse(strSplit[1], CultureInfo.InvariantCulture);
+        vecIn.z = float.Parse(strSplit[2], CultureInfo.InvariantCulture);
 
         return vecIn;
     }

@@ -155,6 +155,14 @@ public class EnemyTests
             Assert.True(animation.IsPlaying(clip), clip);
             Play.Then("wait 1");
         }
+
+        ActorManager.Instance.Play("ghost_lab_combat2_3", "pattern01");
+        Play.Then("wait 0.3");
+        foreach (string clip in new[] { "run", "idle", "swing" })
+        {
+            Play.Then("wait 1");
+            Assert.True(animation.IsPlaying(clip), "again " + clip);
+        }
     }
 
     [Fact]

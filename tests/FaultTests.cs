@@ -11,6 +11,7 @@ public class FaultTests
         Play.Run("4_Ingame", "wait 0.1");
         ActionTable at = ActorManager.Instance.GetATM().GetActionTable("ghost", "AttackF");
         Assert.Equal(new Vector3(0f, 1.5f, 0.5f), at.VEffectDesc.vecPosition);
+        Assert.Equal("", at.SEffectDesc.strSoundEffecName);
     }
 
     [Fact]
@@ -69,7 +70,7 @@ public class FaultTests
         Assert.True(UIManager.Instance.animator_Dialogue.GetBool("Out"));
 
         UIManager.Instance.OpenDialogue(10);
-        Play.Then("wait 1");
+        Assert.Contains("play: voice_dialogue_10", Play.Then("wait 1"));
         Assert.False(UIManager.Instance.animator_Dialogue.GetBool("Out"));
     }
 }

@@ -32,6 +32,15 @@ public class SystemTests
         Assert.InRange(Music("Battle2").volume, 0.22f, 0.28f);
         Assert.Contains("stop: Battle2", Play.Then("wait 0.6"));
         Assert.Equal(0f, Music("Battle2").volume);
+
+        SoundBank.Instance.BGMFadeInByTime("Battle2", 0.5f, 1f);
+        Play.Then("wait 1");
+        SoundBank.Instance.BGMFadeOutByTime("Battle2", 2f);
+        Play.Then("wait 0.5");
+        SoundBank.Instance.BGMFadeInByTime("Battle2", 0.5f, 1f, false);
+        Assert.DoesNotContain("stop: Battle2", Play.Then("wait 1"));
+        Assert.True(Music("Battle2").isPlaying);
+        Assert.Equal(0.5f, Music("Battle2").volume);
     }
 
     [Fact]

@@ -87,13 +87,23 @@ public class UiTests
         GameObject visual = GameObject.Find("UI_visual_00(Clone)");
         Assert.Equal(new Vector3(0f, 0.1f, 0f), visual.transform.localPosition);
         Play.Then("wait 3");
-        Assert.False(visual);
+        Assert.False(visual.activeSelf);
         Assert.True(UIManager.Instance.animator_Message.GetBool("Out"));
+        UIManager.Instance.OpenVisualMessage(0);
+        Play.Then("wait 2");
+        Assert.True(visual.activeSelf);
+        Assert.Equal(2, Play.Lines(UnityEngine.Engine.Out.ToString()).Count(l => l == "play: voice_visualmessage_00"));
 
         UIManager.Instance.OpenTuto(0);
         Assert.DoesNotContain("popup_skip", Play.Then("wait 0.5\npress\nwait 0.1"));
         Assert.Contains("sound: popup_skip", Play.Then("wait 0.5\npress\nwait 0.1"));
         Assert.True(UIManager.Instance.animator_Tuto.GetBool("Out"));
+        UIManager.Instance.OpenTuto(1);
+        Play.Then("wait 4.1");
+        Assert.True(UIManager.Instance.animator_Tuto.GetBool("Out"));
+        UIManager.Instance.OpenTuto(1);
+        Play.Then("wait 1");
+        Assert.False(UIManager.Instance.animator_Tuto.GetBool("Out"));
     }
 
     [Fact]
