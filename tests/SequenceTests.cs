@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -67,8 +69,8 @@ public class SequenceTests
     [Fact]
     public void InGameStartReadsDecimalPointsUnderACommaCulture()
     {
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         try
         {
             Play.Run("4_Ingame", "wait 0.1");
@@ -76,14 +78,14 @@ public class SequenceTests
             Assert.Equal(new Vector3(0f, 1.5f, 0.5f), at.VEffectDesc.vecPosition);
             Assert.Equal(0.7f, at.ActionDesc.fAttackFrame);
             Sequence1 sequence = GameObject.Find("Player").GetComponent<Sequence1>();
-            Assert.Equal(2.5f, Play.Field<System.Collections.Generic.List<Sequence.CurveKeySet>>(sequence, "keys_lab_x")[1].value);
+            Assert.Equal(2.5f, Play.Field<List<Sequence.CurveKeySet>>(sequence, "keys_lab_x")[1].value);
             UIManager.Instance.OpenVisualMessage(0);
             Play.Then("wait 0.1");
             Assert.Equal(new Vector3(0f, 0.1f, 0f), GameObject.Find("UI_visual_00(Clone)").transform.localPosition);
         }
         finally
         {
-            System.Globalization.CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentCulture = culture;
         }
     }
 
