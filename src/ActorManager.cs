@@ -42,7 +42,7 @@ public class ActorManager : MonoBehaviour
 					obj.name = "ActorManager";
 					obj.AddComponent(typeof(ActorManager));
 
-					m_Instance = obj.GetComponent<ActorManager>() as ActorManager;
+					m_Instance = obj.GetComponent<ActorManager>();
 				}
 			}
             return m_Instance;

@@ -16,12 +16,12 @@ public class EnemyManager : MonoBehaviour {
 	{ 
 		get  
 		{ 
-			// The cast makes Unity's overloaded null check apply, so a destroyed instance is
-			// looked up again or replaced by a new GameObject.
-			if( (MonoBehaviour)m_Instance == null )
+			// Unity's overloaded null check treats a destroyed instance as null, so it is looked up
+			// again or replaced by a new GameObject.
+			if( m_Instance == null )
 				{
 				m_Instance = FindObjectOfType( typeof(EnemyManager) ) as EnemyManager;
-				if( (MonoBehaviour)m_Instance == null )
+				if( m_Instance == null )
 				{
 					m_Instance = new GameObject("EnemyManager").AddComponent( typeof(EnemyManager) ) as EnemyManager;
 				}

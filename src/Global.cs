@@ -29,10 +29,10 @@ public class Global  : MonoBehaviour {
 	{ 
 		get  
 		{ 
-			if( (MonoBehaviour)m_Instance == null )
+			if( m_Instance == null )
 				{
 				m_Instance = FindObjectOfType( typeof(Global) ) as Global;
-				if( (MonoBehaviour)m_Instance == null )
+				if( m_Instance == null )
 				{
 					m_Instance = new GameObject("Global").AddComponent( typeof(Global) ) as Global;
 				}

@@ -7,10 +7,10 @@ public class ObjectManager : MonoBehaviour {
 	{ 
 		get  
 		{ 
-			if( (MonoBehaviour)m_Instance == null )
+			if( m_Instance == null )
 			{
 				m_Instance = FindObjectOfType( typeof(ObjectManager) ) as ObjectManager;
-				if( (MonoBehaviour)m_Instance == null )
+				if( m_Instance == null )
 				{
 					m_Instance = new GameObject("ObjectManager").AddComponent( typeof(ObjectManager) ) as ObjectManager;
 				}

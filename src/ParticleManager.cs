@@ -10,10 +10,10 @@ public class ParticleManager : MonoBehaviour {
 	{ 
 		get  
 		{ 
-			if( (MonoBehaviour)m_Instance == null )
+			if( m_Instance == null )
 				{
 				m_Instance = FindObjectOfType( typeof(ParticleManager) ) as ParticleManager;
-				if( (MonoBehaviour)m_Instance == null )
+				if( m_Instance == null )
 				{
 					m_Instance = new GameObject("ParticleManager").AddComponent( typeof(ParticleManager) ) as ParticleManager;
 				}

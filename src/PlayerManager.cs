@@ -6,10 +6,10 @@ public class PlayerManager : MonoBehaviour {
 	{ 
 		get  
 		{ 
-			if( (MonoBehaviour)m_Instance == null )
+			if( m_Instance == null )
 			{
 				m_Instance = FindObjectOfType( typeof(PlayerManager) ) as PlayerManager;
-				if( (MonoBehaviour)m_Instance == null )
+				if( m_Instance == null )
 				{
 					m_Instance = new GameObject("PlayerManager").AddComponent( typeof(PlayerManager) ) as PlayerManager;
 				}

@@ -6,10 +6,10 @@ public class ProbeManager : MonoBehaviour {
 	{ 
 		get  
 		{ 
-			if( (MonoBehaviour)m_Instance == null )
+			if( m_Instance == null )
 				{
 				m_Instance = FindObjectOfType( typeof(ProbeManager) ) as ProbeManager;
-				if( (MonoBehaviour)m_Instance == null )
+				if( m_Instance == null )
 				{
 					m_Instance = new GameObject("ProbeManager").AddComponent( typeof(ProbeManager) ) as ProbeManager;
 				}

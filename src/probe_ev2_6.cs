@@ -20,7 +20,7 @@ public class probe_ev2_6 : Probe
         renderers.Add(transform.FindChild("Object039").gameObject.renderer);
 
         // 프로브 컴포넌트. 없으면 프로브 매니저에서 만들어줌...
-        boxCollider = gameObject.AddComponent<BoxCollider>() as BoxCollider;
+        boxCollider = gameObject.AddComponent<BoxCollider>();
         boxCollider.center = new Vector3(1.11f, 1.2f, -0.57f);
         boxCollider.size = new Vector3(2f, 27.8f, 25.86f);
 

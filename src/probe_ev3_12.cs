@@ -20,7 +20,7 @@ public class probe_ev3_12 : Probe
         renderers.Add(transform.FindChild("Object032").gameObject.renderer);
 
         // 프로브 컴포넌트. 없으면 프로브 매니저에서 만들어줌...
-        boxCollider = gameObject.AddComponent<BoxCollider>() as BoxCollider;
+        boxCollider = gameObject.AddComponent<BoxCollider>();
 		// The box is centred on the object and is only three units deep.
 		boxCollider.center = new Vector3(0f, 0f, 0f);
 		boxCollider.size = new Vector3(33.4f, 31.8f, 3f);

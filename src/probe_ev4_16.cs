@@ -20,7 +20,7 @@ public class probe_ev4_16 : Probe
         renderers.Add(transform.FindChild("Object028").gameObject.renderer);
 
         // 프로브 컴포넌트. 없으면 프로브 매니저에서 만들어줌...
-        boxCollider = gameObject.AddComponent<BoxCollider>() as BoxCollider;
+        boxCollider = gameObject.AddComponent<BoxCollider>();
 		boxCollider.center = new Vector3(1.11f, -1.18f, -0.04f);
 		boxCollider.size = new Vector3(2f, 33.64f, 32.21f);
 

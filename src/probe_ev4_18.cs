@@ -19,7 +19,7 @@ public class probe_ev4_18 : Probe
         renderers.Add(transform.FindChild("Object037").gameObject.renderer);
 
         // 프로브 컴포넌트. 없으면 프로브 매니저에서 만들어줌...
-        boxCollider = gameObject.AddComponent<BoxCollider>() as BoxCollider;
+        boxCollider = gameObject.AddComponent<BoxCollider>();
 		boxCollider.center = new Vector3(0f, 0f, 0f);
 		boxCollider.size = new Vector3(9.99f, 14.27f, 11.26f);
 
