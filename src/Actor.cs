@@ -242,7 +242,7 @@ public class Actor : MonoBehaviour
         {
             if (mAniState == null || mAniState.normalizedTime >= fFadeLength)
             {
-                mAniState = mAniState = mAnimation.CrossFadeQueued(strCurrentAnimation);
+                mAniState = mAnimation.CrossFadeQueued(strCurrentAnimation);
             }
         }
         else
@@ -483,15 +483,12 @@ public class Actor : MonoBehaviour
     /// </summary>
     string SetCommonClip(string strAction, int j)
     {
-        string strActionName = strAction;
-        string strModelName = strActionName.Substring(0, j);
-        string strClipFile = strActionName.Substring(j + 1);
+        string strModelName = strAction.Substring(0, j);
+        string strClipFile = strAction.Substring(j + 1);
 
         GameObject go = Instantiate(Resources.Load(strMeshName + "/" + strClipFile)) as GameObject;
 
         Animation anim = go.GetComponent<Animation>();
-
-        AnimationClip tempClip = anim.GetClip("app");
 
         if (mAnimation == null)
         {

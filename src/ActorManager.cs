@@ -221,19 +221,18 @@ public class ActorManager : MonoBehaviour
 	                           string SEffectName, float SeffectFrame)
 	{
 		mATM.AddActionTable(MeshName, ActionName, AttackStyle, AnimationClip, bAttack, AttackFrame, maxVisualEffect, VEffectName, effectPosition, VeffectFrame, maxSoundEffect,SEffectName,SeffectFrame);
-	}	int SearchObject(string ActorName)
+	}
+
+	int SearchObject(string ActorName)
 	{
 
-		int RetNum = 0;
-		
 		for(int i = 0; i < listObj.Count; i++)
 		{
 			if(listObj[i] != null)
 			{
 				if(listObj[i].name == ActorName)
 				{
-					RetNum = i;
-					return RetNum;	
+					return i;
 				}	
 			}
 		}
@@ -313,7 +312,7 @@ public class ActorManager : MonoBehaviour
 
 		targetIndex = ObjectName.IndexOf('_');
 		
-		if(targetIndex == -1) { strBuffer = string.Empty; strBuffer = ObjectName;}
+		if(targetIndex == -1) { strBuffer = ObjectName;}
 		else	strBuffer = ObjectName.Substring(0, targetIndex);
 
 		return strBuffer;

@@ -39,10 +39,9 @@ class OSOEvent
 	public OSOEvent (string _name, int _type)
 	{
 		breakType	=	_type;
-		string objName = _name;
 		prefabName = "OSO/" + _name + "_Eff";
 		// The scene object is looked up by exact name once, here; Play destroys or hides it later.
-		objMap = GameObject.Find (objName);
+		objMap = GameObject.Find (_name);
 	}
 
 	public void Play ()
@@ -80,7 +79,6 @@ class OSOEvent
 			break;
 			
 		case (int)BreakType_OSO.Morph:
-			objAnim = null;
 			objAnim = objPrefab.transform.FindChild ("Anim").gameObject;
 
 			// Morph hides the scene object instead of destroying it, unlike Break and Dissolve.

@@ -102,8 +102,7 @@ public class ParticleManager : MonoBehaviour {
 		{
 			// Caches the child particle systems once. The name must belong to an active object, or
 			// Find returns null and this throws.
-			particleDic.Add(_name, new ParticleSystem[GameObject.Find(_name).transform.childCount]);
-			particleDic[_name] = GameObject.Find(_name).GetComponentsInChildren<ParticleSystem>();
+			particleDic.Add(_name, GameObject.Find(_name).GetComponentsInChildren<ParticleSystem>());
 		}
 	}
 

@@ -260,14 +260,6 @@ public class Sequence : MonoBehaviour
         debugText = GameObject.Find("DebugText").GetComponent<TextMesh>();
 
         LoadSoundDataFormXml("XML/Sequence/CamAnimInform");
-
-        keys_lab_x = keys_lab_x;
-        keys_lab_y = keys_lab_y;
-        keys_lab_z = keys_lab_z;
-
-        keys_corr_x = keys_corr_x;
-        keys_corr_y = keys_corr_y;
-        keys_corr_z = keys_corr_z;
     }
 
     void UpdateFPS()
