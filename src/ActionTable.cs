@@ -25,7 +25,7 @@ public class ActionTable
     public struct SoundEffectDescription
     {
         public int nMaxCount;
-        public string strSoundEffecName;
+        public string strSoundEffectName;
         public float fSeffect;
     }
 

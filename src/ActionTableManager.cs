@@ -33,7 +33,7 @@ public class ActionTableManager {
         at.VEffectDesc.fVeffect = VeffectFrame;
         
         at.SEffectDesc.nMaxCount = maxSoundEffect;
-        at.SEffectDesc.strSoundEffecName = SEffectName;
+        at.SEffectDesc.strSoundEffectName = SEffectName;
         at.SEffectDesc.fSeffect = SeffectFrame;
 
         dic_in_Action.Add(ActionName, at);

@@ -264,7 +264,7 @@ public class Actor : MonoBehaviour
     }
 
 
-    #region Helpder Method
+    #region Helper Method
 
     /// <summary>
     /// Parse event animation from the action list.

@@ -69,7 +69,7 @@ public class ActorManager : MonoBehaviour
 	/// <summary>
 	/// Parses the effect position from "x,y,z", as UIManager.StringToVector3 does.
 	/// </summary>
-	Vector3 StringToVecotr3(string Origin)
+	Vector3 StringToVector3(string Origin)
 	{
 		Vector3 vec3 = new Vector3(0.0f, 0.0f, 0.0f);
 
@@ -127,7 +127,7 @@ public class ActorManager : MonoBehaviour
 						}
 
 
-						Vector3 tmpVec3 = StringToVecotr3(strBuffer[8]);
+						Vector3 tmpVec3 = StringToVector3(strBuffer[8]);
 						// The numeric and bool fields must parse, so an empty field at 2, 4, 5, 6,
 						// 9, 10 or 12 throws FormatException.
 						AddActionTable(strBuffer[0], strBuffer[1], int.Parse(strBuffer[2]), strBuffer[3], bool.Parse(strBuffer[4]), float.Parse(strBuffer[5], CultureInfo.InvariantCulture), int.Parse(strBuffer[6]),

@@ -15,7 +15,7 @@ public class Cling : Enemy
         SetEmarker(); // Emarker 설정
 
         // These are set after base.Start, so they override the defaults.
-        isHPBarShow = false; // Cling's dose not have a HP bar.
+        isHPBarShow = false; // Cling does not have an HP bar.
         isExtra = true; // Cling is not a general enemy.
 
         moveEffect = Resources.Load("Enemy/cling_move_effect") as GameObject;

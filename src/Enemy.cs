@@ -38,7 +38,7 @@ public class Enemy : MonoBehaviour
     }
 
     public bool isDetecting;
-    private float dectectorLimit = 0.7f;
+    private float detectorLimit = 0.7f;
 
     protected Vector3 enemyMarkVec;
 
@@ -327,12 +327,12 @@ public class Enemy : MonoBehaviour
         {
             ActiveEnemyMark();
 
-            Vector3 p1 = enemyMarkVec;
-            Vector3 p2 = p1 - Global.Instance.objCameraRight.transform.position;
-            Vector3 p3 = p2.normalized;
-            Vector3 p4 = Global.Instance.objCameraRight.transform.position + p3 * 3;
+            Vector3 enemyPos = enemyMarkVec;
+            Vector3 toEnemy = enemyPos - Global.Instance.objCameraRight.transform.position;
+            Vector3 dir = toEnemy.normalized;
+            Vector3 markPos = Global.Instance.objCameraRight.transform.position + dir * 3;
 
-            objEnemyMark.transform.position = p4;
+            objEnemyMark.transform.position = markPos;
 
             objEnemyMark.transform.LookAt(Global.Instance.objCameraRight.transform);
 
@@ -345,10 +345,10 @@ public class Enemy : MonoBehaviour
 
                 float y = objEnemyMark.transform.localPosition.y;
 
-                if (y > dectectorLimit) { y = dectectorLimit; }
-                else if (y < -dectectorLimit) { y = -dectectorLimit; }
+                if (y > detectorLimit) { y = detectorLimit; }
+                else if (y < -detectorLimit) { y = -detectorLimit; }
 
-                objEnemyMark.transform.localPosition = new Vector3(dectectorLimit, y, 2);
+                objEnemyMark.transform.localPosition = new Vector3(detectorLimit, y, 2);
             }
             else if (objEnemyMark.transform.localPosition.x < -1.5f)
             {
@@ -359,10 +359,10 @@ public class Enemy : MonoBehaviour
 
                 float y = objEnemyMark.transform.localPosition.y;
 
-                if (y > dectectorLimit) { y = dectectorLimit; }
-                else if (y < -dectectorLimit) { y = -dectectorLimit; }
+                if (y > detectorLimit) { y = detectorLimit; }
+                else if (y < -detectorLimit) { y = -detectorLimit; }
 
-                objEnemyMark.transform.localPosition = new Vector3(-dectectorLimit, y, 2);
+                objEnemyMark.transform.localPosition = new Vector3(-detectorLimit, y, 2);
             }
             else
             {
@@ -383,10 +383,10 @@ public class Enemy : MonoBehaviour
 
                     float y = objEnemyMark.transform.localPosition.y;
 
-                    if (y > dectectorLimit) { y = dectectorLimit; }
-                    else if (y < -dectectorLimit) { y = -dectectorLimit; }
+                    if (y > detectorLimit) { y = detectorLimit; }
+                    else if (y < -detectorLimit) { y = -detectorLimit; }
 
-                    objEnemyMark.transform.localPosition = new Vector3(-dectectorLimit, y, 2);
+                    objEnemyMark.transform.localPosition = new Vector3(-detectorLimit, y, 2);
                 }
                 else if (objEnemyMark.transform.localPosition.x > 0 && objEnemyMark.transform.localPosition.x <= 1.5f)
                 {
@@ -397,10 +397,10 @@ public class Enemy : MonoBehaviour
 
                     float y = objEnemyMark.transform.localPosition.y;
 
-                    if (y > dectectorLimit) { y = dectectorLimit; }
-                    else if (y < -dectectorLimit) { y = -dectectorLimit; }
+                    if (y > detectorLimit) { y = detectorLimit; }
+                    else if (y < -detectorLimit) { y = -detectorLimit; }
 
-                    objEnemyMark.transform.localPosition = new Vector3(dectectorLimit, y, 2);
+                    objEnemyMark.transform.localPosition = new Vector3(detectorLimit, y, 2);
                 }
             }
         }
@@ -463,16 +463,16 @@ public class Enemy : MonoBehaviour
             }
         }
 
-        Vector3 p1 = emarkerTrs.position;
-        Vector3 p2 = p1 - Global.Instance.objCameraRight.transform.position;
-        Vector3 p3 = p2.normalized;
-        Vector3 p4 = Global.Instance.objCameraRight.transform.position + p3 * 3;
+        Vector3 enemyPos = emarkerTrs.position;
+        Vector3 toEnemy = enemyPos - Global.Instance.objCameraRight.transform.position;
+        Vector3 dir = toEnemy.normalized;
+        Vector3 markPos = Global.Instance.objCameraRight.transform.position + dir * 3;
 
-        emarker_start.transform.position = p4;
-        emarker_3.transform.position = p4;
-        emarker_2.transform.position = p4;
-        emarker_1.transform.position = p4;
-        emarker_0.transform.position = p4;
+        emarker_start.transform.position = markPos;
+        emarker_3.transform.position = markPos;
+        emarker_2.transform.position = markPos;
+        emarker_1.transform.position = markPos;
+        emarker_0.transform.position = markPos;
 
         Transform Target = Global.Instance.objCameraRight.transform;
         emarker_start.transform.LookAt(Target);

@@ -135,19 +135,19 @@ public class Ghost : Enemy {
             // add force for a shooter
             Camera cam = null;
             Global.Instance.compOVRCameraController.GetCamera(ref cam);
-            Transform no = cam.transform;
+            Transform camTrs = cam.transform;
             // Every body is pushed away from and up from the player's camera; ForceMode.Force
             // applies only for this one step.
             foreach (var obj in rigidbodys) {
                 obj.isKinematic = false;
-                obj.AddForce(no.forward * 200.0f, ForceMode.Force);
-                obj.AddForce(no.up * 300.0f, ForceMode.Force);
+                obj.AddForce(camTrs.forward * 200.0f, ForceMode.Force);
+                obj.AddForce(camTrs.up * 300.0f, ForceMode.Force);
             }
 
             // last one
             
-            _col.rigidbody.AddForce(no.forward * 250.0f, ForceMode.Force);
-            _col.rigidbody.AddForce(no.up * 500.0f, ForceMode.Force);
+            _col.rigidbody.AddForce(camTrs.forward * 250.0f, ForceMode.Force);
+            _col.rigidbody.AddForce(camTrs.up * 500.0f, ForceMode.Force);
 
             // PE - Exp
             ParticleManager.Instance.PlayHitExp(_col.transform.position);
@@ -189,7 +189,7 @@ public class Ghost : Enemy {
                 // delete from list object
                 ActorManager.Instance.RemoveObject(transform.root.gameObject);
 
-                // Destory Object
+                // Destroy Object
                 if (!IsExtra) {
                     // The parent is destroyed, so this enemy must sit under a wrapper object;
                     // extras are only hidden so they can be shown again.

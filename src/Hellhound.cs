@@ -55,11 +55,11 @@ public class Hellhound : Enemy {
             // add force for a shooter
             Camera cam = null;
             Global.Instance.compOVRCameraController.GetCamera(ref cam);
-            Transform no = cam.transform;
+            Transform camTrs = cam.transform;
             foreach (var obj in rigidbodys) {
                 obj.isKinematic = false;
-                obj.AddForce(no.forward * 200.0f, ForceMode.Force);
-                obj.AddForce(no.up * 300.0f, ForceMode.Force);
+                obj.AddForce(camTrs.forward * 200.0f, ForceMode.Force);
+                obj.AddForce(camTrs.up * 300.0f, ForceMode.Force);
             }
         }
     }
@@ -83,7 +83,7 @@ public class Hellhound : Enemy {
                 // delete from list object
                 ActorManager.Instance.RemoveObject(transform.root.gameObject);
 
-                // Destory Object
+                // Destroy Object
                 if (!IsExtra) {
                     // Destroying the parent means this object must have a wrapper parent; extras
                     // are only deactivated for reuse.

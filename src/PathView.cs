@@ -85,16 +85,16 @@ public class PathView : MonoBehaviour
 		fPathLength = iTween.PathLength(Point);
 		// Truncated toward zero: a 95-unit path with size 10 gives 9 arrows, and a path shorter
 		// than fMeshSize gives none; at most m_nMaxMeshCount.
-		int fMeshCount = Mathf.Min((int)(fPathLength / fMeshSize), m_nMaxMeshCount);
-		m_nMeshCount = fMeshCount;
+		int nMeshCount = Mathf.Min((int)(fPathLength / fMeshSize), m_nMaxMeshCount);
+		m_nMeshCount = nMeshCount;
 
 		Vector3 NextPoint = new Vector3(0, 0, 0);
 		Vector3 Direction = new Vector3(0, 0, 0);
-		for (int i = 0; i < fMeshCount; ++i)
+		for (int i = 0; i < nMeshCount; ++i)
 		{
-			Vector3 ArrowPoint = iTween.PointOnPath(Point, (float)i / (float)fMeshCount);
-			if (i < fMeshCount)
-				NextPoint = iTween.PointOnPath(Point, (float)(i + 1) / (float)fMeshCount);
+			Vector3 ArrowPoint = iTween.PointOnPath(Point, (float)i / (float)nMeshCount);
+			if (i < nMeshCount)
+				NextPoint = iTween.PointOnPath(Point, (float)(i + 1) / (float)nMeshCount);
 			
 			// Arrows created on an earlier show are reused and moved, not instantiated again.
 			if (ArrowMark[i])
@@ -107,7 +107,7 @@ public class PathView : MonoBehaviour
 				ArrowMark[i] = Instantiate(Arrow, ArrowPoint, Quaternion.identity) as GameObject;
 
 			}
-			if (i < fMeshCount)
+			if (i < nMeshCount)
 			{
 				Direction = NextPoint - ArrowPoint;
 				ArrowMark[i].transform.LookAt(NextPoint);

@@ -52,7 +52,7 @@ abstract public class Probe : MonoBehaviour
 	/// <summary>
 	/// Clamp for the detector mark's local Y on the edge of view.
 	/// </summary>
-	float							dectectorLimit	=	0.7f;
+	float							detectorLimit	=	0.7f;
 
 	public ProbeType				probeType;
 	public ColliderSize				colSize;
@@ -314,8 +314,8 @@ abstract public class Probe : MonoBehaviour
 	{
 		ActiveProbeMark ();
 
-		Vector3 enemyPos = probeMarkVec;
-        Vector3 dir = enemyPos - Global.Instance.objCameraRight.transform.position;
+		Vector3 probePos = probeMarkVec;
+        Vector3 dir = probePos - Global.Instance.objCameraRight.transform.position;
 
 		
 		dir = dir.normalized;
@@ -332,18 +332,18 @@ abstract public class Probe : MonoBehaviour
 			objProbeMark.transform.localEulerAngles = new Vector3(0, 0, 0);
 			objProbeMark.transform.Rotate(0, 180, 0);
 
-			float a = objProbeMark.transform.localPosition.y;
+			float y = objProbeMark.transform.localPosition.y;
 
-			if (a > dectectorLimit)
+			if (y > detectorLimit)
 			{
-				a = dectectorLimit;
+				y = detectorLimit;
 			}
-			else if (a < -dectectorLimit)
+			else if (y < -detectorLimit)
 			{
-				a = -dectectorLimit;
+				y = -detectorLimit;
 			}
 
-			objProbeMark.transform.localPosition = new Vector3(dectectorLimit, a, 2);
+			objProbeMark.transform.localPosition = new Vector3(detectorLimit, y, 2);
 		}
 		else if (objProbeMark.transform.localPosition.x < -1.5f)
 		{
@@ -351,18 +351,18 @@ abstract public class Probe : MonoBehaviour
 			objProbeMark.transform.localEulerAngles = new Vector3(0, 0, 0);
 			objProbeMark.transform.Rotate(0, 0, 0);
 
-			float a = objProbeMark.transform.localPosition.y;
+			float y = objProbeMark.transform.localPosition.y;
 			
-			if (a > dectectorLimit)
+			if (y > detectorLimit)
 			{
-				a = dectectorLimit;
+				y = detectorLimit;
 			}
-			else if (a < -dectectorLimit)
+			else if (y < -detectorLimit)
 			{
-				a = -dectectorLimit;
+				y = -detectorLimit;
 			}
 
-			objProbeMark.transform.localPosition = new Vector3(-dectectorLimit, a, 2);
+			objProbeMark.transform.localPosition = new Vector3(-detectorLimit, y, 2);
 		}
 		else if (objProbeMark.transform.localPosition.z > 0.0f)
 		{
@@ -380,18 +380,18 @@ abstract public class Probe : MonoBehaviour
 				objProbeMark.transform.localEulerAngles = new Vector3(0, 0, 0);
 				objProbeMark.transform.Rotate(0, 0, 0);
 				
-				float a = objProbeMark.transform.localPosition.y;
+				float y = objProbeMark.transform.localPosition.y;
 				
-				if (a > dectectorLimit)
+				if (y > detectorLimit)
 				{
-					a = dectectorLimit;
+					y = detectorLimit;
 				}
-				else if (a < -dectectorLimit)
+				else if (y < -detectorLimit)
 				{
-					a = -dectectorLimit;
+					y = -detectorLimit;
 				}
 				
-				objProbeMark.transform.localPosition = new Vector3(-dectectorLimit, a, 2);
+				objProbeMark.transform.localPosition = new Vector3(-detectorLimit, y, 2);
 			}
 			else if (objProbeMark.transform.localPosition.x > 0.0f && objProbeMark.transform.localPosition.x <= 1.5f)
 			{
@@ -399,18 +399,18 @@ abstract public class Probe : MonoBehaviour
 				objProbeMark.transform.localEulerAngles = new Vector3(0, 0, 0);
 				objProbeMark.transform.Rotate(0, 180, 0);
 				
-				float a = objProbeMark.transform.localPosition.y;
+				float y = objProbeMark.transform.localPosition.y;
 				
-				if (a > dectectorLimit)
+				if (y > detectorLimit)
 				{
-					a = dectectorLimit;
+					y = detectorLimit;
 				}
-				else if (a < -dectectorLimit)
+				else if (y < -detectorLimit)
 				{
-					a = -dectectorLimit;
+					y = -detectorLimit;
 				}
 				
-				objProbeMark.transform.localPosition = new Vector3(dectectorLimit, a, 2);
+				objProbeMark.transform.localPosition = new Vector3(detectorLimit, y, 2);
 			}
 		}
 
@@ -420,9 +420,9 @@ abstract public class Probe : MonoBehaviour
 	{
 		foreach(Renderer rd in renderers)
 		{
-			Color _a = rd.material.GetColor("_OutlineColor");
-			_a.a = 0.0f;
-			rd.material.SetColor("_OutlineColor", _a);
+			Color _color = rd.material.GetColor("_OutlineColor");
+			_color.a = 0.0f;
+			rd.material.SetColor("_OutlineColor", _color);
 		}
 	}
 	
@@ -430,9 +430,9 @@ abstract public class Probe : MonoBehaviour
 	{
 		foreach(Renderer rd in renderers)
 		{
-			Color _a = rd.material.GetColor("_OutlineColor");
-			_a.a = 1.0f;
-			rd.material.SetColor("_OutlineColor", _a);
+			Color _color = rd.material.GetColor("_OutlineColor");
+			_color.a = 1.0f;
+			rd.material.SetColor("_OutlineColor", _color);
 		}
 	}
 

@@ -77,7 +77,7 @@ public class Sequence : MonoBehaviour
 
     string m_strFPS = "FPS : 0";
 
-    // xml cuvekeset
+    // xml curve key sets
     List<CurveKeySet> keys_lab_x;
     List<CurveKeySet> keys_lab_y;
     List<CurveKeySet> keys_lab_z;
@@ -103,7 +103,7 @@ public class Sequence : MonoBehaviour
     /// <summary>
     /// Returns null when the resource is missing. A malformed XML text throws from LoadXml instead.
     /// </summary>
-    XmlDocument LoadXml2(string xmlName)
+    XmlDocument LoadCamAnimXml(string xmlName)
     {
         TextAsset textAsset = Resources.Load(xmlName, typeof(TextAsset)) as TextAsset;
         if (textAsset == null)
@@ -123,7 +123,7 @@ public class Sequence : MonoBehaviour
     /// Fills six key lists (lab and corr, each x/y/z) from the anim element. The lists are always
     /// recreated, so they stay empty if the file is missing.
     /// </summary>
-    void LoadSoundDataFormXml(string xmlPath)
+    void LoadCamAnimDataFromXml(string xmlPath)
     {
         keys_lab_x = new List<CurveKeySet>();
         keys_lab_y = new List<CurveKeySet>();
@@ -133,7 +133,7 @@ public class Sequence : MonoBehaviour
         keys_corr_y = new List<CurveKeySet>();
         keys_corr_z = new List<CurveKeySet>();
 
-        XmlDocument document = LoadXml2(xmlPath);
+        XmlDocument document = LoadCamAnimXml(xmlPath);
         if (document != null)
         {
             XmlNode rootNode = document;
@@ -259,7 +259,7 @@ public class Sequence : MonoBehaviour
         
         debugText = GameObject.Find("DebugText").GetComponent<TextMesh>();
 
-        LoadSoundDataFormXml("XML/Sequence/CamAnimInform");
+        LoadCamAnimDataFromXml("XML/Sequence/CamAnimInform");
     }
 
     void UpdateFPS()

@@ -56,7 +56,7 @@ public class SoundBank : MonoBehaviour
 		return myData;
 	}
 	
-	void LoadSoundDataFormXml(string xmlPath)
+	void LoadSoundDataFromXml(string xmlPath)
 	{
 		XmlDocument myData = LoadXml(xmlPath);
 		if(myData != null)
@@ -87,7 +87,7 @@ public class SoundBank : MonoBehaviour
 		}
 	}
 	
-	void LoadBGMDataFormXml(string xmlPath)
+	void LoadBGMDataFromXml(string xmlPath)
 	{
 		XmlDocument myData = LoadXml(xmlPath);
 		if(myData != null)
@@ -137,11 +137,11 @@ public class SoundBank : MonoBehaviour
 		voiceAudioSource.playOnAwake = false;
 		voiceAudioSource.panLevel = 0.0f;
 		
-		LoadSoundDataFormXml("XML/SoundBank/SoundBank");
+		LoadSoundDataFromXml("XML/SoundBank/SoundBank");
 		
 		// BGM
 		bgmDic = new Dictionary<string, BGMSet>();
-		LoadBGMDataFormXml("XML/SoundBank/SoundBank_BGM");
+		LoadBGMDataFromXml("XML/SoundBank/SoundBank_BGM");
 	}
 	
 	void AddSound(string _channel, string _name, string _path)

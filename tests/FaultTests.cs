@@ -11,7 +11,7 @@ public class FaultTests
         Play.Run("4_Ingame", "wait 0.1");
         ActionTable at = ActorManager.Instance.GetATM().GetActionTable("ghost", "AttackF");
         Assert.Equal(new Vector3(0f, 1.5f, 0.5f), at.VEffectDesc.vecPosition);
-        Assert.Equal("", at.SEffectDesc.strSoundEffecName);
+        Assert.Equal("", at.SEffectDesc.strSoundEffectName);
     }
 
     [Fact]
