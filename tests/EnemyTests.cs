@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 9 to 12: shooting, markers, attacks and sound events, actors.
+// Shooting, enemy markers, attacks and sound events, actors.
 public class EnemyTests
 {
     static Transform Child(Component c, string name)

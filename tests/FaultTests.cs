@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Faults that the comments described as if meant, each mended in src/.
+// Faults once in the scripts, each mended in src/: these tests keep them mended.
 public class FaultTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 15 to 22 but 19: sound, particles, OSO events, props, camera, doors and the player model.
+// Sound, particles, OSO events, props, camera, doors and the player model.
 public class SystemTests
 {
     static AudioSource Music(string name)

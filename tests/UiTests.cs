@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 13 and 14: probes and the UI.
+// Probes and the UI.
 public class UiTests
 {
     static bool Shown(string name)
