@@ -228,33 +228,33 @@ public class Ghost : Enemy {
         GameObject bulletObject = (GameObject) Instantiate( bullet, locSpitObject.position, Quaternion.identity);
         bulletObject.transform.LookAt (Global.Instance.objCameraRight.transform.position);  
         
-        float tmpX_1 = Random.Range (5.0f, 8.0f);
-        float tmpX_2 = Random.Range (-8.0f, -5.0f);
-        // Random.Range with ints excludes the upper bound, so X and Y are 1 or 2, picking the
-        // positive or negative offset evenly.
-        int X = Random.Range(1,3);
+        float plusX = Random.Range (5.0f, 8.0f);
+        float minusX = Random.Range (-8.0f, -5.0f);
+        // Random.Range with ints excludes the upper bound, so pickX and pickY are 1 or 2, picking
+        // the positive or negative offset evenly.
+        int pickX = Random.Range(1,3);
         
-        float tmpY_1 = Random.Range (5.0f, 8.0f);
-        float tmpY_2 = Random.Range (-8.0f, -5.0f);
-        int Y = Random.Range(1,3);
+        float plusY = Random.Range (5.0f, 8.0f);
+        float minusY = Random.Range (-8.0f, -5.0f);
+        int pickY = Random.Range(1,3);
 
-        float tmp_X=0f;
-        float tmp_Y=0f;
+        float offsetX=0f;
+        float offsetY=0f;
 
 
-        if(X==1)
-            tmp_X = tmpX_1;
+        if(pickX==1)
+            offsetX = plusX;
         else
-            tmp_X = tmpX_2;
+            offsetX = minusX;
 
-        if(Y==1)
-            tmp_Y = tmpY_1;
+        if(pickY==1)
+            offsetY = plusY;
         else
-            tmp_Y = tmpY_2;
+            offsetY = minusY;
 
-        float tmpZ = Random.Range (-360.0f, 360.0f);
+        float roll = Random.Range (-360.0f, 360.0f);
 
-        bulletObject.transform.localEulerAngles = new Vector3 (bulletObject.transform.localEulerAngles.x + tmp_X, bulletObject.transform.localEulerAngles.y + tmp_Y, tmpZ);
+        bulletObject.transform.localEulerAngles = new Vector3 (bulletObject.transform.localEulerAngles.x + offsetX, bulletObject.transform.localEulerAngles.y + offsetY, roll);
         // The projectile is destroyed after 5 s whether or not it hits anything.
         Destroy (bulletObject, 5);
     }

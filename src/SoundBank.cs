@@ -77,10 +77,10 @@ public class SoundBank : MonoBehaviour
 			{
 				string channel = node.Attributes.GetNamedItem("name").Value;
 				AddChannel(channel);
-				foreach(XmlNode node2 in node)
+				foreach(XmlNode soundNode in node)
 				{
-					string name = node2.Attributes.GetNamedItem("name").Value;
-					string path = node2.FirstChild.Value;
+					string name = soundNode.Attributes.GetNamedItem("name").Value;
+					string path = soundNode.FirstChild.Value;
 					AddSound(channel, name, path);
 				}
 			}			
@@ -109,16 +109,16 @@ public class SoundBank : MonoBehaviour
 				string _name = string.Empty;
 				string _path = string.Empty;
 				
-				foreach(XmlNode node2 in node)
+				foreach(XmlNode field in node)
 				{
-					if(node2.LocalName.Equals("name"))
+					if(field.LocalName.Equals("name"))
 					{
-						_name = node2.FirstChild.Value;
+						_name = field.FirstChild.Value;
 					}
 					
-					if(node2.LocalName.Equals("Path"))
+					if(field.LocalName.Equals("Path"))
 					{
-						_path = node2.FirstChild.Value;
+						_path = field.FirstChild.Value;
 					}
 				}				
 				// A second BGM entry with the same name throws here, and an entry without a name
